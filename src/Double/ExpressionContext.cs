@@ -72,14 +72,14 @@ namespace Expressio.Double
             // The mode is chosen by the first operator alone. If it is arithmetic, any later logic
             // operator throws. If the first operator is logic, arithmetic operators that follow
             // are not rejected here.
-            arithmeticalOperatorsMode = operators[0].Operator <= OperatorEnum.Power;
+            arithmeticalOperatorsMode = operators[0].Operator >= OperatorEnum.Addition;
             for (int i = 0; i < operators.Count; i++)
             {
                 OperatorContext operatorToCheck = operators[i];
                 if (highestLevelOperator < operatorToCheck.Operator)
                     highestLevelOperator = operatorToCheck.Operator;
 
-                if (arithmeticalOperatorsMode && operatorToCheck.Operator >= OperatorEnum.GreaterThan)
+                if (arithmeticalOperatorsMode && operatorToCheck.Operator <= OperatorEnum.GreaterThan)
                 {
                     throw new InvalidContextException($"Mixed up arithmetical and logic operators aren't allowed: {Source} (Index: {Index}, Length: {Length})");
                 }
