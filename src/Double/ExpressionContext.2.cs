@@ -93,7 +93,7 @@ namespace Expressio.Double
                     break;
 
                 case OperatorEnum.Not:
-                    result = Configuration.Operations[Operator].Invoke(new[] { parts[0] });
+                    result = Configuration.Operations[Operator].Invoke(new[] { parts[parts.Length - 1] });
                     break;
 
                 case OperatorEnum.Addition:

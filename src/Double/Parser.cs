@@ -12,7 +12,7 @@ namespace Expressio.Double
     public sealed class Parser : ParserBase<double, ContextConfiguration, ExpressionContext>
     {
         #region [ Regex Expressions ]
-        readonly string PreventSplitErrors, Constants, Variables, Operators, Functions, Expressions, All;        
+        readonly string PreventSplitErrors, Constants, Variables, Operators, Functions, Expressions, Signs, All;        
         #endregion
 
         #region [ Constructors ]
@@ -26,16 +26,20 @@ namespace Expressio.Double
             // The lookahead stops a name followed by '(' from being taken as a variable; that text
             // is a function instead.
             Variables = @"(?<var>[a-zA-Z]+(?=[^\(]|$))";
-            // An operator is matched only when the next character is not also an operator, so in
-            // "2*-3" only "-" matches and the "*" is dropped.
-            Operators = @"(?<op>[" + string.Join(@"\", OperatorIdentifier.Operators) + @"](?=[^" + string.Join(@"\", OperatorIdentifier.Operators) + @"]))";
+            // An operator is matched only when the next character is not also an operator, or is a
+            // sign before an operand, so in "2**3" only the second "*" matches.
+            string operators = string.Join(@"\", OperatorIdentifier.Operators);
+            Operators = @"(?<op>[" + operators + @"](?=[^" + operators + @"]|[\-\+!][^" + operators + @"]))";
             Functions = @"(?<func>[a-zA-Z]{1}[a-zA-Z0-9]{0,}(?=\())(?<farg>\((?:[^()]|(?<cntarg>\()|(?<-cntarg>\)))*(?(cntarg)(?!))\))";
             // The lookbehind keeps function-call brackets from being taken as a plain bracketed
             // expression.
             Expressions = @"(?<![a-zA-Z0-9])(?<expr>\((?:[^()]|(?<cntexpr>\()|(?<-cntexpr>\)))+(?(cntexpr)(?!))\))";
-            // Order matters: alternatives are tried left to right at each position, so brackets
-            // and functions are matched before operators, variables and constants.
-            All = "(?:" + Expressions + "|" + Functions + "|" + Operators + "|" + Variables + "|" + Constants + ")";
+            // A sign or negation right after an operator is taken with its operand as a
+            // sub-expression, so "2*-3" reads as 2*(-3).
+            Signs = @"(?<=[" + operators + @"]\s*)(?<sign>[\-\+!](?:" + Expressions + "|" + Functions + "|" + Variables + "|" + Constants + "))";
+            // Order matters: alternatives are tried left to right at each position, so signs,
+            // brackets and functions are matched before operators, variables and constants.
+            All = "(?:" + Signs + "|" + Expressions + "|" + Functions + "|" + Operators + "|" + Variables + "|" + Constants + ")";
 
 
         } // Constructors
@@ -49,11 +53,12 @@ namespace Expressio.Double
         internal override ContextBase<double, ContextConfiguration> ParseInternal(ContextBase<double, ContextConfiguration> context)
         {
             Regex rgx = new Regex(All);
-            MatchCollection collection = rgx.Matches(context.Source);
+            MatchCollection collection = rgx.Matches(context.Source ?? string.Empty);
             if (collection.Count > 0)
             {
                 Match match = null;
                 Group
+                    grSign = null,
                     grExp = null,
                     grFunc = null,
                     grFuncArg = null,
@@ -67,8 +72,14 @@ namespace Expressio.Double
                     match = collection[i];
                     if (match.Groups.Count != 0)
                     {
+                        // Try to match signed operands first, as they hold the other groups
+                        if ((grSign = match.Groups["sign"]).Length != 0)
+                        {
+                            AddElementToArray(ref children, Parse(grSign.Value));
+                        }
+
                         // Try to match expression
-                        if ( (grExp = match.Groups["expr"]).Length != 0)
+                        else if ( (grExp = match.Groups["expr"]).Length != 0)
                         {
                             // The outer brackets are stripped and the inner text is parsed as its
                             // own sub-expression.
@@ -140,10 +151,9 @@ namespace Expressio.Double
                                                     // Not found, divide
                                                     if (!found)
                                                     {
-                                                        // The substring runs from prevStart, which includes
-                                                        // the previous divider for every argument after the
-                                                        // first.
-                                                        AddElementToArray(ref arguments, Parse(arg.Substring(prevStart, current - prevStart)));
+                                                        // As above, the previous divider is skipped for every
+                                                        // argument after the first.
+                                                        AddElementToArray(ref arguments, Parse(arg.Substring(prevStart + (prevStart == 0 ? 0 : 1), current - prevStart - (prevStart == 0 ? 0 : 1))));
                                                         prevStart = current;
                                                         start = prevStart + 1;
                                                         dividers--;

@@ -22,6 +22,7 @@ namespace Expressio.Tests
         [InlineData("-5+2", -3)]
         [InlineData("2^3", 8)]
         [InlineData("1+(2*3)", 7)]
+        [InlineData("2*-3", -6)]
         public void Arithmetic(string formula, double expected)
         {
             Assert.Equal(expected, Evaluate(formula));
@@ -37,6 +38,7 @@ namespace Expressio.Tests
         [InlineData("1>0", 1)]
         [InlineData("(1>0)&(2<1)", 0)]
         [InlineData("!0", 1)]
+        [InlineData("1&!0", 1)]
         public void ComparisonAndLogic(string formula, double expected)
         {
             Assert.Equal(expected, Evaluate(formula));
@@ -122,6 +124,7 @@ namespace Expressio.Tests
 
         [Theory]
         [InlineData("", "Expression without children")]
+        [InlineData(null, "Expression without children")]
         [InlineData("()", "Expression without children")]
         [InlineData("1 2", "Found multiple expressions without operators")]
         public void MalformedFormulas(string formula, string message)
