@@ -28,15 +28,15 @@ namespace Expressio.Double
             Variables = @"(?<var>[a-zA-Z]+(?=[^\(]|$))";
             // An operator is matched only when the next character is not also an operator, or is a
             // sign before an operand, so in "2**3" only the second "*" matches.
-            string operators = string.Join(@"\", OperatorIdentifier.Operators);
-            Operators = @"(?<op>[" + operators + @"](?=[^" + operators + @"]|[\-\+!][^" + operators + @"]))";
+            string operators = string.Join(@"\", OperatorIdentifier.Operators), sign = @"[\-\+!]";
+            Operators = @"(?<op>[" + operators + @"](?=[^" + operators + @"]|" + sign + @"[^" + operators + @"]))";
             Functions = @"(?<func>[a-zA-Z]{1}[a-zA-Z0-9]{0,}(?=\())(?<farg>\((?:[^()]|(?<cntarg>\()|(?<-cntarg>\)))*(?(cntarg)(?!))\))";
             // The lookbehind keeps function-call brackets from being taken as a plain bracketed
             // expression.
             Expressions = @"(?<![a-zA-Z0-9])(?<expr>\((?:[^()]|(?<cntexpr>\()|(?<-cntexpr>\)))+(?(cntexpr)(?!))\))";
             // A sign or negation right after an operator is taken with its operand as a
             // sub-expression, so "2*-3" reads as 2*(-3).
-            Signs = @"(?<=[" + operators + @"]\s*)(?<sign>[\-\+!](?:" + Expressions + "|" + Functions + "|" + Variables + "|" + Constants + "))";
+            Signs = @"(?<=[" + operators + @"]\s*)(?<sign>" + sign + "(?:" + Expressions + "|" + Functions + "|" + Variables + "|" + Constants + "))";
             // Order matters: alternatives are tried left to right at each position, so signs,
             // brackets and functions are matched before operators, variables and constants.
             All = "(?:" + Signs + "|" + Expressions + "|" + Functions + "|" + Operators + "|" + Variables + "|" + Constants + ")";
