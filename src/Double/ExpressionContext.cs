@@ -95,10 +95,10 @@ namespace Expressio.Double
             bool[] childIsProc = null; // Tells if the child that are the neighbors the operator were processed.
             double[] childValues = null; // Contains the values of the children to pass to the operation method.
             double result = Value;
-            int value = 0;
+            int shift = 0;
 
             // Execute all operations
-            while ((op = highestOperatorValue / (int)Math.Pow(2, value)) - 1 > -1)
+            while ((op = highestOperatorValue / (int)Math.Pow(2, shift)) - 1 > -1)
             {
                 // Break if all the children were processed.
                 if (processed.Count == Children.Length)
@@ -149,7 +149,7 @@ namespace Expressio.Double
                         }
                     }
                 }
-                value++; // Next index = leftShift
+                shift++; // Next index = leftShift
             }
 
             // Cached only after success; if an operation throws, the node stays unsynced.
