@@ -287,7 +287,7 @@ namespace Expressio.Double
 
         #endregion
 
-        #region [ Servers ]
+        #region [ Number Format ]
 
         char _NumberDecimalSeparator;
         internal override CultureInfo CultureInfo { get; set; }
