@@ -120,9 +120,7 @@ namespace Expressio.Double
                                                 // Parse remaining
                                                 if (dividers == 0)
                                                 {
-                                                    // Except for the first argument, prevStart points at
-                                                    // the divider itself, so one is added to skip it.
-                                                    AddElementToArray(ref arguments, Parse(arg.Substring(prevStart + (prevStart == 0 ? 0 : 1), arg.Length - prevStart - (prevStart == 0 ? 0 : 1))));
+                                                    AddElementToArray(ref arguments, Parse(arg.Substring(prevStart, arg.Length - prevStart)));
                                                     break;
                                                 }
                                                 else
@@ -151,11 +149,10 @@ namespace Expressio.Double
                                                     // Not found, divide
                                                     if (!found)
                                                     {
-                                                        // As above, the previous divider is skipped for every
-                                                        // argument after the first.
-                                                        AddElementToArray(ref arguments, Parse(arg.Substring(prevStart + (prevStart == 0 ? 0 : 1), current - prevStart - (prevStart == 0 ? 0 : 1))));
-                                                        prevStart = current;
-                                                        start = prevStart + 1;
+                                                        AddElementToArray(ref arguments, Parse(arg.Substring(prevStart, current - prevStart)));
+                                                        // The next argument starts just past this divider.
+                                                        prevStart = current + 1;
+                                                        start = prevStart;
                                                         dividers--;
                                                     }
                                                 }
